@@ -35,8 +35,8 @@ namespace mat_290_framework
             parameters = p;
             // N = degree + 10 makes SetN add 10 control values below.
             parameters.N = p.degree + 10;
-            points = new List<Point2D>(N-parameters.degree-2);
-            value = new List<double>(N - parameters.degree - 2);
+            points = new List<Point2D>(parameters.N - parameters.degree);
+            value = new List<double>(parameters.N - parameters.degree);
             // The curve is sampled at 200 evenly spaced parameters.
             ticks = new Point2D[200];
             SetN(parameters.degree + 10);
