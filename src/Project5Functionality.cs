@@ -251,7 +251,7 @@ namespace mat_290_framework
         /// </summary>
         public void SetN(int n)
         {
-            if (N < n)
+            if (points.Count < n - parameters.degree)
             {
                 for (int c = n - parameters.degree, i = points.Count; i < c; ++i)
                 {
