@@ -86,8 +86,8 @@ namespace mat_290_framework
                 int idx = PickPt(new Point2D((float)e.X, (float)e.Y));
                 pts_.RemoveAt(idx);
                 // After removal the degree is reset to count minus one, so it is zero when only
-                // one point remains.
-                parameters.degree = pts_.Count - 1;
+                // one point remains, and stays zero when none does.
+                parameters.degree = Math.Max(pts_.Count - 1, 0);
                 selectedIndex = -1;
 
                 return true;
