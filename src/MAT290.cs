@@ -174,15 +174,23 @@ namespace mat_290_framework
         }
 
         /// <summary>
-        /// Projects 6 and 7 read pts_.Count + degree + 1 knots; when the count is off, the uniform
-        /// knots 0, 1, ... take their place.
+        /// How many knots Projects 6 and 7 read, pts_.Count + degree + 1; -1 on the other screens.
+        /// </summary>
+        int KnotCount()
+        {
+            List<Point2D> pts = Points();
+            return pts == null ? -1 : pts.Count + parameters.degree + 1;
+        }
+
+        /// <summary>
+        /// When the count is off, the uniform knots 0, 1, ... take the place of the knots.
         /// </summary>
         void DefaultKnots()
         {
-            List<Point2D> pts = Points();
-            if (pts == null || knot_.Count == pts.Count + parameters.degree + 1)
+            int count = KnotCount();
+            if (count < 0 || knot_.Count == count)
                 return;
-            knot_ = Enumerable.Range(0, pts.Count + parameters.degree + 1).Select(i => (float)i).ToList();
+            knot_ = Enumerable.Range(0, count).Select(i => (float)i).ToList();
             ShowKnots();
         }
 
@@ -197,7 +205,6 @@ namespace mat_290_framework
         /// </summary>
         void ApplyKnots()
         {
-            List<Point2D> pts = Points();
             List<float> typed = new List<float>();
             foreach (string word in knots.Text.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
@@ -209,7 +216,7 @@ namespace mat_290_framework
                 }
                 typed.Add(knot);
             }
-            if (pts != null && typed != null && typed.Count == pts.Count + parameters.degree + 1)
+            if (typed != null && typed.Count == KnotCount())
             {
                 knot_ = typed;
                 if (project is Project6Functionality)
