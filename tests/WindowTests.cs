@@ -13,8 +13,6 @@ namespace mat_290_framework
 {
     public class WindowTests
     {
-        static readonly MouseButtons Left = MouseButtons.Left;
-
         [Fact]
         public void OpensOnProject5AndTheMenuAndMouseReachTheScreen()
         {
@@ -187,7 +185,7 @@ namespace mat_290_framework
             // With every point gone and one added again the screen still draws.
             for (int i = 0; i < 4; i++)
                 Window.Down(window, MouseButtons.Middle, 500, 300);
-            Window.Down(window, Left, 500, 300);
+            Window.Down(window, MouseButtons.Left, 500, 300);
             Window.Paint(window);
             Assert.Equal(new float[] { 0, 1 }, MAT290.knot_);
         }
