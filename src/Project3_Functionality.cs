@@ -201,15 +201,16 @@ namespace mat_290_framework
 
         public bool MouseMove(object sender, MouseEventArgs e) {
             if (pts_.Count != 0) {
-                selectedIndex = PickPt(new Point2D(e.X, e.Y));
+                // An optimized drag keeps the point it started on, which the tables hold last.
+                if (!(movingPoint && parameters.optimized && e.Button == MouseButtons.Right))
+                    selectedIndex = PickPt(new Point2D(e.X, e.Y));
                 // Plain hovering changes nothing, so paints that follow reuse the existing tables.
                 calculation = Calculation.NONE;
                 if (e.Button == MouseButtons.Right) {
                     pts_[selectedIndex].x = e.X;
                     pts_[selectedIndex].y = e.Y;
 
-                    // The reordering happens once, on the first move of a drag; it assumes the
-                    // selected index stays the same for the rest of the drag.
+                    // The reordering happens once, on the first move of a drag.
                     if (!movingPoint && parameters.optimized) {
                         PreparePartialCalculation();
                     }

@@ -108,9 +108,18 @@ namespace mat_290_framework
         }
 
         [Fact]
-        public void Project3RedrawsTheWholeCurveAfterADragWithOptimizedOff()
+        public void Project3CurvePassesThroughADraggedPointInBothModes()
         {
             MAT290 window = Window.Open("Project3");
+            Window.Add(window, 100, 300, 500, 300, 900, 300);
+            // An optimized drag goes on with its point when the mouse comes nearer another one.
+            Window.Move(window, MouseButtons.Right, 600, 200);
+            Window.Move(window, MouseButtons.Right, 800, 250);
+            Bitmap dragged = Window.Paint(window);
+            foreach (Point2D p in (List<Point2D>)Window.Field(Window.Field(window, "project"), "pts_"))
+                Assert.True(Window.Near(dragged, p.x, p.y, 1, Window.Black));
+
+            window = Window.Open("Project3");
             Window.Menu(window, "Options", "optimized");
             Window.Add(window, 100, 300, 500, 300, 900, 300);
             // A hover right after a click must not lose the table the click asked for.
