@@ -92,7 +92,7 @@ namespace mat_290_framework
         {
             PointDouble[] Q = new PointDouble[d + 1];
             PointDouble[] Q2 = new PointDouble[d + 1];
-            Copy(Q, value);
+            Copy(Q, value.GetRange(0, d + 1));
             Q.CopyTo(Q2, 0);
             for (int r = 1; r <= d; ++r)
             {

@@ -217,6 +217,8 @@ namespace mat_290_framework
                 Point2D expected = bernstein.AtTime(3, t, original), actual = deBoor.DeBoorInterpolation(t, deBoorPoints, 3, MAT290.knot_);
                 Assert.Equal(expected.x, actual.x, 2);
                 Assert.Equal(expected.y, actual.y, 2);
+                // Points past the first d + 1 are not read.
+                Assert.Equal(actual.x, deBoor.DeBoorInterpolation(t, deBoorPoints.Concat(original).ToList(), 3, MAT290.knot_).x);
             }
             Point2D middle = bernstein.AtTime(3, 0.5f, original);
             Assert.True(Window.Near(Window.Paint(window), middle.x, middle.y, 1, Window.Black));
