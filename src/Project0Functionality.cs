@@ -147,9 +147,7 @@ namespace mat_290_framework
 
             float distance = (clip.Right - marginX) - (clip.Left + marginX);
             for (int i = 1; i < ticks.Length; i++) {
-                // x is offset by marginX alone, not by clip.Left, so the curve lines up with the
-                // grid only when clip.Left is 0.
-                g.DrawLine(axis, ticks[i - 1].x * distance + marginX, centralY - ticks[i-1].y*factor, ticks[i].x * distance + marginX, centralY-ticks[i].y*factor);
+                g.DrawLine(axis, ticks[i - 1].x * distance + clip.Left + marginX, centralY - ticks[i-1].y*factor, ticks[i].x * distance + clip.Left + marginX, centralY-ticks[i].y*factor);
             }
 
             g.DrawString(parameters.algorithm.ToString(), f, Brushes.Black, 0, clip.Bottom - 20);

@@ -116,8 +116,8 @@ namespace mat_290_framework
             for (int i = 1; i < ticks.Length; ++i)
             {
                 gfx.DrawLine(drawShade,
-                    ticks[i - 1].x*lengthOfLine + marginX, yCenter - ticks[i - 1].y * factor,
-                    ticks[i].x*lengthOfLine + marginX, yCenter - ticks[i].y * factor);
+                    ticks[i - 1].x*lengthOfLine + clip.Left + marginX, yCenter - ticks[i - 1].y * factor,
+                    ticks[i].x*lengthOfLine + clip.Left + marginX, yCenter - ticks[i].y * factor);
             }
             #endregion
             gfx.DrawString(parameters.algorithm.ToString(), text, Brushes.Black, 0, clip.Bottom - 20);
