@@ -134,6 +134,18 @@ namespace mat_290_framework
         }
 
         [Fact]
+        public void Project4SplineFollowsADraggedPoint()
+        {
+            MAT290 window = Window.Open("Project4");
+            Window.Add(window, 100, 300, 500, 100, 900, 300);
+            Assert.True(Window.Near(Window.Paint(window), 500, 100, 1, Window.Black));
+            Window.Move(window, MouseButtons.Right, 500, 200);
+            Bitmap screen = Window.Paint(window);
+            Assert.True(Window.Near(screen, 500, 200, 1, Window.Black));
+            Assert.False(Window.Near(screen, 500, 100, 3, Window.Black));
+        }
+
+        [Fact]
         public void ClearEmptiesProject1()
         {
             MAT290 window = Window.Open("Project1");
