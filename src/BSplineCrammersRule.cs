@@ -171,7 +171,7 @@ namespace mat_290_framework
             double[,] coefBi = paramB;
             int cols = coefBi.GetLength(0);
             int start = (int)Math.Max(_t - d, 0);
-            cols = (int)Math.Min(start + d + 1, cols);
+            cols = Math.Min(start + d + 1, cols);
             for (int i = start; i < cols; ++i)
             {
                 z += value[i] * B(i, d, _t);

@@ -25,7 +25,7 @@ namespace mat_290_framework
             int last = result.Length - 1;
             for (int i = 0; i < result.Length; i++)
             {
-                result[i].x = ((float)i / (float)last);
+                result[i].x = (float)i / last;
                 result[i].y = (float)AtTime(degree, result[i].x, value);
             }
         }

@@ -237,7 +237,7 @@ namespace mat_290_framework
             float factor = CalculateFactor();
             // The knot span is width/N; handle i sits at the middle of its B-spline support, i +
             // (degree+1)/2 spans from the left.
-            double distance = (double)width/(double)N;
+            double distance = (double)width/N;
             for (int i = 0; i < c; ++i)
             {
                 float _i = i + (float)(parameters.degree + 1) / 2;

@@ -59,7 +59,7 @@ namespace mat_290_framework
             {
                 // Selection follows the cursor on every move, and a right-button drag moves that
                 // nearest point.
-                selectedIndex = PickPt(new Point2D((float)e.X, (float)e.Y));
+                selectedIndex = PickPt(new Point2D(e.X, e.Y));
                 if (e.Button == MouseButtons.Right)
                 {
                     // Assigning coordinates in place mutates the shared point object, so no list
@@ -83,7 +83,7 @@ namespace mat_290_framework
             }
             else if ((pts_.Count != 0) && (e.Button == MouseButtons.Middle))
             {
-                int idx = PickPt(new Point2D((float)e.X, (float)e.Y));
+                int idx = PickPt(new Point2D(e.X, e.Y));
                 pts_.RemoveAt(idx);
                 // After removal the degree is reset to count minus one, so it is zero when only
                 // one point remains, and stays zero when none does.
@@ -132,7 +132,7 @@ namespace mat_290_framework
             // Samples scale with the point count: with 4 points there are 24, so tstep is 1/24 in
             // knot units, independent of the knot range width.
             int numberOfSegments = 6;
-            float numOfPts = (float)pts_.Count * numberOfSegments;
+            float numOfPts = pts_.Count * numberOfSegments;
             float tstep = 1f / numOfPts;
 
             // The curve is defined only between knot[degree] and knot[count-1-degree]; if that
