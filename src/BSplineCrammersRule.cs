@@ -62,8 +62,7 @@ namespace mat_290_framework
             //  (-1)^(z) = 
             //  {  1 if z is even
             //  { -1 if z is odd
-            int x = (z & 1) * -2 + 1;
-            return x;
+            return (z & 1) * -2 + 1;
         }
 
         /// <summary>
@@ -73,23 +72,18 @@ namespace mat_290_framework
         private void BS(int ti, int tl, int d)
         {
             int row = tl-ti;
-            double MULT;
-            MULT = Sign(d + 1);
-            int[] t;
-            t = GetT(ti, tl);
-            double det;
-            det = Determinant(ti, tl);
+            double MULT = Sign(d + 1);
+            int[] t = GetT(ti, tl);
+            double det = Determinant(ti, tl);
             
             paramB[ti, row + 1] = row * MULT / det;
-            bool[] ba;
-            ba = TrueArr(tl - ti + 1);
+            bool[] ba = TrueArr(tl - ti + 1);
 
             int Sigma = Sign(row);
             for (int i = 0; i <= row; ++i)
             {
                 ba[i] = false;
-                double detBucket;
-                detBucket = Determinant(t, ba, 0, row);
+                double detBucket = Determinant(t, ba, 0, row);
                 paramB[ti, i] = detBucket * Sign(i) * Sigma;
                 ba[i] = true;
             }
@@ -153,8 +147,7 @@ namespace mat_290_framework
             double z1 = 0;
             for (int i = 0; i < tl; ++i)
             {
-                double x;
-                x = TermSpline(_i+i, t, d);
+                double x = TermSpline(_i+i, t, d);
                 z1 += paramB[_i, i] * x;
             }
             z1 *= paramB[_i, tl];
@@ -168,16 +161,14 @@ namespace mat_290_framework
         {
             double z = 0;
 
-            double[,] coefBi = paramB;
-            int cols = coefBi.GetLength(0);
+            int cols = paramB.GetLength(0);
             int start = (int)Math.Max(_t - d, 0);
             cols = Math.Min(start + d + 1, cols);
             for (int i = start; i < cols; ++i)
             {
                 z += value[i] * B(i, d, _t);
             }
-            float result = (float)z;
-            return result;
+            return (float)z;
         }
         /// <summary>
         /// Parameters span 0..count+degree; paramB is rebuilt on each call because degree or count

@@ -21,8 +21,7 @@ namespace mat_290_framework
         }
         public float AtTime(float t, List<double> value, int d)
         {
-            float _i = t;
-            int i = (int)_i;
+            int i = (int)t;
             // Values are copied with d zeros on each side so indices i-d..i stay in range near the
             // ends.
             double[] res = new double[value.Count + 2 * d + 1];
@@ -33,10 +32,9 @@ namespace mat_290_framework
             {
                 for (int _l = i - d + j; _l <= i; ++_l)
                 {
-                    double new_t;
                     int l = _l + d;
                     // With unit knot spacing each denominator is d-j+1.
-                    new_t = (_l + d - j + 1 - t) / (d - j + 1); /* New alpha */
+                    double new_t = (_l + d - j + 1 - t) / (d - j + 1); /* New alpha */
                     double temp = (t - _l) / (d - j + 1);
                     res2[l] =
                         res[l] * temp +

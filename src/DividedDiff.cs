@@ -24,8 +24,7 @@ namespace mat_290_framework
 
         private int Sign(int z)
         {
-            int x = (z & 1) * -2 + 1;
-            return x;
+            return (z & 1) * -2 + 1;
         }
 
         /// <summary>
@@ -36,10 +35,8 @@ namespace mat_290_framework
         {
             int l = i + d + 1;
             int m = l - i;
-            float temp = Sign(d + 1);
-            double MULT = m * temp;
-            int[] t;
-            t = GetT(i, l);
+            double MULT = m * Sign(d + 1);
+            int[] t = GetT(i, l);
             double[] res = new double[t.Length];
             for (int j = 0; j < t.Length; ++j)
                 res[j] = TermSpline(t[j], _t, d);
@@ -73,17 +70,15 @@ namespace mat_290_framework
         /// <summary>
         /// Sums only the d+1 bases that can be nonzero at _t, starting at floor(_t-d) clamped at 0.
         /// </summary>
-        public float AtTime(float _t, List<double> value, int degree)
+        public float AtTime(float _t, List<double> value, int d)
         {
-            int d = degree;
             double z = 0;
             int count = value.Count;
             int st = (int)Math.Max(_t - d, 0);
             count = Math.Min(st+d+1, count);
             for (int i = st; i < count; i++)
             {
-                double temp = BS(i, d, _t);
-                z += temp * value[i];
+                z += BS(i, d, _t) * value[i];
             }
             return (float)z;
         }

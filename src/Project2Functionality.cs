@@ -84,7 +84,6 @@ namespace mat_290_framework
 
             Pen redDottedDashed = new Pen(Color.Gray, 1);
             Pen redSold = new Pen(Color.Gray, 1);
-            Pen lightGreySolid = new Pen(Color.LightGray, 0.5f);
             Pen blackSolid = new Pen(Color.Black, 1.5f);
 
             float[] pattern = { 15.0f, 12.0f };

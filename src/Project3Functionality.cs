@@ -269,7 +269,6 @@ namespace mat_290_framework
 
             Pen redDottedDashed = new Pen(Color.Gray, 1);
             Pen redSold = new Pen(Color.Gray, 1);
-            Pen lightGreySolid = new Pen(Color.LightGray, 0.5f);
             Pen blackSolid = new Pen(Color.Black, 1.5f);
 
             float[] pattern = { 15.0f, 12.0f };
@@ -292,8 +291,7 @@ namespace mat_290_framework
 
             // Sixteen samples per unit of t; with 5 points that is 64 segments over 0..4.
             float subDivisions = 16;
-            float solution = subDivisions;
-            float step = 1.0f / solution;
+            float step = 1.0f / subDivisions;
 
             // With one point the loop is skipped and a zero-length segment at the point is drawn.
             Point2D old = Newton(0);

@@ -142,7 +142,6 @@ namespace mat_290_framework
 
             Pen redDottedDashed = new Pen(Color.Gray, 1);
             Pen redSold = new Pen(Color.Gray, 1);
-            Pen lightGreySolid = new Pen(Color.LightGray, 0.5f);
             Pen blackSolid = new Pen(Color.Black, 1.5f);
 
             float[] pattern = { 15.0f, 12.0f };
@@ -164,8 +163,7 @@ namespace mat_290_framework
             }
 
             float subDivisions = 16;
-            float solution = subDivisions;
-            float step = 1.0f / solution;
+            float step = 1.0f / subDivisions;
 
             Point2D old = SplineInterpolation(0);
             // Sixteen samples per unit of t across the whole range 0..n-1.
@@ -188,9 +186,8 @@ namespace mat_290_framework
         }
 
         private Point2D SplineInterpolation(float t) {
-            float x = 0, y = 0;
-            x = splineX.AtTime(t);
-            y = splineY.AtTime(t);
+            float x = splineX.AtTime(t);
+            float y = splineY.AtTime(t);
             return new Point2D(x, y);
         }
     }

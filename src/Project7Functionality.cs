@@ -105,7 +105,6 @@ namespace mat_290_framework
 
             Pen blackPen = new Pen(Color.Gray, 1f);
             Pen darkPen = new Pen(Color.Gray, 1f);
-            Pen lightPen = new Pen(Color.LightGray, .5f);
 
             Pen resultPen = new Pen(Color.Black, 1.5f);
 
