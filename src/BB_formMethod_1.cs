@@ -44,7 +44,7 @@ namespace mat_290_framework
 
         void CalculatePascalTriangle()
         {
-            for (int i = 0; i < 0X14; ++i)
+            for (int i = 0; i < 20; ++i)
             {
                 int p = i - 1;
                 psTriangle[i, 0] = 1;

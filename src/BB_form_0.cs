@@ -62,7 +62,7 @@ namespace mat_290_framework
 
         void CalculatePascalTriangle()
         {
-            for (int i = 0; i < 0X14; ++i)
+            for (int i = 0; i < 20; ++i)
             {
                 // When i is 0, p is -1, but the inner loop does not run, so that row is never
                 // read.

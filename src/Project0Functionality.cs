@@ -111,7 +111,7 @@ namespace mat_290_framework
 
             // Labels every 0.5 from 3.0 down to -3.0, 13 lines in all; 0.5 is exact in float so
             // the loop ends cleanly.
-            for (float gridValue = 3.0f; gridValue >= -3; gridValue-= 0.5f) {
+            for (float gridValue = MAXIMUM_Y; gridValue >= -MAXIMUM_Y; gridValue-= 0.5f) {
                 float gridY = centralY - gridValue * factor;
                 g.DrawString(gridValue.ToString("0.0"), f, Brushes.Gray, gridMargin, gridY-7);
                 g.DrawLine(grid, gridMargin + 25, gridY, gridMargin + 30, gridY);
