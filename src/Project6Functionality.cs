@@ -97,8 +97,8 @@ namespace mat_290_framework
             else if (pts_.Count != 0 && e.Button == MouseButtons.Middle)
             {
                 /* middle mouse button deletes points */
-                int cc = PickPt(new Point2D(e.X, e.Y));
-                pts_.RemoveAt(cc);
+                int selected = PickPt(new Point2D(e.X, e.Y));
+                pts_.RemoveAt(selected);
                 parameters.degree = pts_.Count - 1;
                 selectedIndex = -1;
                 return true;

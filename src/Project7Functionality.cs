@@ -12,7 +12,7 @@ namespace mat_290_framework
         public int internalDegree = 3;
 
         public List<Point2D> pts_;
-        DeBoorGeneral deBoorPoly;
+        DeBoorGeneral deBoorGeneral;
         Parameters parameters;
 
         private int selectedIndex = -1;
@@ -21,7 +21,7 @@ namespace mat_290_framework
         {
             parameters = p;
             pts_ = new List<Point2D>();
-            deBoorPoly = new DeBoorGeneral();
+            deBoorGeneral = new DeBoorGeneral();
 
             project7 = this;
         }
@@ -144,12 +144,12 @@ namespace mat_290_framework
             {
                 // The first sample sits at the lower valid knot, so each loop step draws the chord
                 // from the previous sample to the new one.
-                Point2D prev = new Point2D(DeBoorPolyT(tMin));
+                Point2D prev = new Point2D(DeBoorGeneralT(tMin));
 
                 for (tMin += tstep; tMin < tMax; tMin += tstep)
                 {
                     Point2D curr = prev;
-                    prev = DeBoorPolyT(tMin);
+                    prev = DeBoorGeneralT(tMin);
 
                     if(AnalizePoints(curr, prev))
                     {
@@ -162,7 +162,7 @@ namespace mat_290_framework
                 // The loop stops before tMax, so one closing chord is drawn to just under tMax;
                 // evaluating exactly at tMax could fall outside the last half-open knot span.
                 Point2D curr2 = prev;
-                prev = DeBoorPolyT(tMax - 0.01f);
+                prev = DeBoorGeneralT(tMax - 0.01f);
                 if (AnalizePoints(curr2, prev))
                 {
                     resultPen.Color = Color.OrangeRed;
@@ -178,10 +178,10 @@ namespace mat_290_framework
                 if (parameters.shells)
                 {
                     blackPen.Color = Color.Red;
-                    deBoorPoly.DrawShells(g, blackPen, tMin, pts_, parameters.degree, MAT290.knot_);
+                    deBoorGeneral.DrawShells(g, blackPen, tMin, pts_, parameters.degree, MAT290.knot_);
                 }
 
-                Point ep = DeBoorPolyT(tMin).P();
+                Point ep = DeBoorGeneralT(tMin).P();
                 g.FillEllipse(new SolidBrush(Color.Green), ep.X - 6f, ep.Y - 6f, 13f, 13);
                 g.DrawString("t-value: " + tMin.ToString("F"), 
                     font, Brushes.Black, 
@@ -197,9 +197,9 @@ namespace mat_290_framework
                 750, 30);
         }
 
-        private Point2D DeBoorPolyT(float t)
+        private Point2D DeBoorGeneralT(float t)
         {
-            return deBoorPoly.DeBoorInterpolation(t, pts_, parameters.degree, MAT290.knot_);
+            return deBoorGeneral.DeBoorInterpolation(t, pts_, parameters.degree, MAT290.knot_);
         }
 
         /// <summary>
