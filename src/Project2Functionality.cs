@@ -82,21 +82,21 @@ namespace mat_290_framework
             Graphics g = e.Graphics;
             if (pts_.Count == 0) { return; }
 
-            Pen redDottedDashed = new Pen(Color.Gray, 1);
-            Pen redSold = new Pen(Color.Gray, 1);
+            Pen grayDashed = new Pen(Color.Gray, 1);
+            Pen graySolid = new Pen(Color.Gray, 1);
             Pen blackSolid = new Pen(Color.Black, 1.5f);
 
             float[] pattern = { 15.0f, 12.0f };
-            redDottedDashed.DashPattern = pattern;
+            grayDashed.DashPattern = pattern;
 
             if (parameters.polyline) {
                 for (int i = 1; i < pts_.Count; i++)
-                    g.DrawLine(redDottedDashed, pts_[i - 1].P(), pts_[i].P());
+                    g.DrawLine(grayDashed, pts_[i - 1].P(), pts_[i].P());
             }
 
             if (parameters.points) {
                 foreach (Point2D p in pts_) {
-                    g.DrawEllipse(redSold, p.x - 7, p.y - 7, 15, 15);
+                    g.DrawEllipse(graySolid, p.x - 7, p.y - 7, 15, 15);
                 }
             }
 
@@ -127,9 +127,9 @@ namespace mat_290_framework
                     g.DrawLine(blackSolid, old.P(), DeCastlejau(1).P());
 
                     if (parameters.shells) {
-                        redSold.Color = Color.Red;
+                        graySolid.Color = Color.Red;
                         // Shells here use the solid pen, now set to red.
-                        deCasteljau.DrawShells(g, redSold, pts_.Count - 1, parameters.shellPosition, pts_);
+                        deCasteljau.DrawShells(g, graySolid, pts_.Count - 1, parameters.shellPosition, pts_);
                     }
 
                     break;

@@ -112,11 +112,11 @@ namespace mat_290_framework
             if (pts_.Count == 0)
                 return;
 
-            Pen gray = new Pen(Color.Gray, 1);
-            Pen grayThick = new Pen(Color.Gray, 1);
+            Pen grayDashed = new Pen(Color.Gray, 1);
+            Pen graySolid = new Pen(Color.Gray, 1);
             Pen black = new Pen(Color.Black, 1.5F);
             float[] pattern = { 15, 12 };
-            gray.DashPattern = pattern;
+            grayDashed.DashPattern = pattern;
             // At degree 12 or more with the de Boor method the polygon and points are skipped,
             // matching the message drawn below.
             if(!(parameters.algorithm== Parameters.Algorithm.DE_BOOR && parameters.degree >= 12))
@@ -127,14 +127,14 @@ namespace mat_290_framework
             {
                 for (int i = 1; i < pts_.Count; ++i)
                 {
-                    gfx.DrawLine(gray, pts_[i - 1].P(), pts_[i].P());
+                    gfx.DrawLine(grayDashed, pts_[i - 1].P(), pts_[i].P());
                 }
             }
             if (parameters.points)
             {
                 foreach (Point2D p in pts_)
                 {
-                    gfx.DrawEllipse(grayThick, p.x - 7, p.y - 7, 15, 15);
+                    gfx.DrawEllipse(graySolid, p.x - 7, p.y - 7, 15, 15);
                 }
             }
             if (parameters.points && selectedIndex != -1)
@@ -171,8 +171,8 @@ namespace mat_290_framework
                     
                     if(parameters.shells)
                     {
-                        gray.Color = Color.Red;
-                        deCasteljau.DrawShells(gfx, gray, pts_.Count - 1, parameters.shellPosition, pts_);
+                        grayDashed.Color = Color.Red;
+                        deCasteljau.DrawShells(gfx, grayDashed, pts_.Count - 1, parameters.shellPosition, pts_);
                     }
                     break;
                 case Parameters.Algorithm.BERNSTEIN:

@@ -103,24 +103,24 @@ namespace mat_290_framework
             if (pts_.Count == 0)
                 return;
 
-            Pen blackPen = new Pen(Color.Gray, 1f);
-            Pen darkPen = new Pen(Color.Gray, 1f);
+            Pen grayDashed = new Pen(Color.Gray, 1f);
+            Pen graySolid = new Pen(Color.Gray, 1f);
 
             Pen resultPen = new Pen(Color.Black, 1.5f);
 
-            blackPen.DashPattern = new float[] { 15f, 12f };
+            grayDashed.DashPattern = new float[] { 15f, 12f };
 
             if (parameters.polyline)
             {
                 for (int i = 1; i < pts_.Count; i++)
                 {
-                    g.DrawLine(blackPen, pts_[i - 1].P(), pts_[i].P());
+                    g.DrawLine(grayDashed, pts_[i - 1].P(), pts_[i].P());
                 }
             }
             if (parameters.points)
                 foreach (Point2D p in pts_)
                 {
-                    g.DrawEllipse(darkPen, p.x - 7f, p.y - 7f, 15f, 15f);
+                    g.DrawEllipse(graySolid, p.x - 7f, p.y - 7f, 15f, 15f);
                 }
 
             if (parameters.points && selectedIndex != -1)
@@ -177,8 +177,8 @@ namespace mat_290_framework
                 
                 if (parameters.shells)
                 {
-                    blackPen.Color = Color.Red;
-                    deBoorGeneral.DrawShells(g, blackPen, tMin, pts_, parameters.degree, MAT290.knot_);
+                    grayDashed.Color = Color.Red;
+                    deBoorGeneral.DrawShells(g, grayDashed, tMin, pts_, parameters.degree, MAT290.knot_);
                 }
 
                 Point ep = DeBoorGeneralT(tMin).P();
