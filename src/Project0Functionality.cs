@@ -81,7 +81,7 @@ namespace mat_290_framework
             
             // Default clip used only until the first paint replaces it with the real clip
             // rectangle.
-            clip = new Rectangle(0, 0 + 24, 792, 600 - 51);
+            clip = new Rectangle(0, 24, 792, 549);
 
             // Lays the points out before any paint so picking works against sensible positions.
             CalculatePoints(points,parameters.degree+1);
