@@ -67,16 +67,16 @@ namespace mat_290_framework
             Font text = new Font("Arial", 10);
             int yCenter = CalculateCentralY();
             float factor = CalculateFactor();
-            int zero = clip.Left + marginX - 30;
-            int offset = 25;
-            int offset2 = 30;
-            int offset3 = 7;
+            int gridMargin = clip.Left + marginX - 30;
+            int tickStart = 25;
+            int tickEnd = 30;
+            int labelOffset = 7;
             #region HorizontalLine
             for (float k = MAXIMUM_Y; k >= -MAXIMUM_Y; k-=0.5F)
             {
                 float horizontal = yCenter - k * factor;
-                gfx.DrawString(k.ToString("0.0"), text, Brushes.Gray, zero, horizontal - offset3);
-                gfx.DrawLine(ticksShade, zero + offset, horizontal, zero+offset2, horizontal);
+                gfx.DrawString(k.ToString("0.0"), text, Brushes.Gray, gridMargin, horizontal - labelOffset);
+                gfx.DrawLine(ticksShade, gridMargin + tickStart, horizontal, gridMargin+tickEnd, horizontal);
                 gfx.DrawLine(lightPen, clip.Left + marginX, horizontal, clip.Right-marginX, horizontal);
             }
             #endregion
@@ -109,7 +109,7 @@ namespace mat_290_framework
                     break;
             }
             #endregion
-            #region Draw projectiles
+            #region DrawCurve
             fillTime(ticks, value, parameters.degree);
             // Tick x values are in 0..1 and are stretched over the plotting width.
             float lengthOfLine = clip.Right - marginX-(clip.Left + marginX);
